@@ -61,11 +61,11 @@ public static class Program
         while (!quit && (line = Console.ReadLine()) != null)
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            int frames = words.Length > 1 && int.TryParse(words[1], out int n) ? n : 1;
             if (words.Length == 0)
             {
                 continue;
             }
+            int frames = words.Length > 1 && int.TryParse(words[1], out int n) ? n : 1;
             if (words[0] == "wait")
             {
                 Host.Step(frames);

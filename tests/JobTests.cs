@@ -190,6 +190,7 @@ public class JobTests
         Play.Touch(Play.Place("Enemy"));
         Assert.Equal("Health: 1", Play.Text("Health"));
         Assert.True(Play.Sound("enemyHit").isPlaying);
+        Play.Touch(Play.Place("Hearth"));
         PlayerPrefs.SetInt("Floor", 3);
         Play.Touch(Play.Place("SlowEnemy"));
         Host.Step();
