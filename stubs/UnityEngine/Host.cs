@@ -119,7 +119,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
                     BoxCollider2D a = boxes[i], b = boxes[j];
-                    if ((a.GetComponent<Rigidbody2D>() || b.GetComponent<Rigidbody2D>()) && Overlap(a, b) && touching.Add((a, b)))
+                    if (Overlap(a, b) && (a.GetComponent<Rigidbody2D>() || b.GetComponent<Rigidbody2D>()) && touching.Add((a, b)))
                     {
                         Contact(a, b);
                         Contact(b, a);
