@@ -24,24 +24,25 @@ public class CameraMovement : MonoBehaviour
 
     if (direction.x < 0) // Ako je smer levo
     {
-        targetPosition = cameraTransform.position + new Vector3(-xMoveAmount, 0f, 0f);
+        targetPosition = targetPosition + new Vector3(-xMoveAmount, 0f, 0f);
     }
     else if (direction.x > 0) // Ako je smer desno
     {
-        targetPosition = cameraTransform.position + new Vector3(xMoveAmount, 0f, 0f);
+        targetPosition = targetPosition + new Vector3(xMoveAmount, 0f, 0f);
     }
     else if (direction.y != 0) // Y-osa
     {
         // Vertical step is 0.6 * 15 = 9, matching the room height of 9 used by the generator.
         yMoveAmount = 0.6f * xMoveAmount;
-        targetPosition = cameraTransform.position + new Vector3(0f, direction.y < 0 ? -yMoveAmount : yMoveAmount, 0f);
+        targetPosition = targetPosition + new Vector3(0f, direction.y < 0 ? -yMoveAmount : yMoveAmount, 0f);
     }
 
     Debug.Log("Current Position: " + cameraTransform.position);
     Debug.Log("Target Position: " + targetPosition);
 
-    // A new call while a move is running starts a second coroutine; both write the position until
-    // they finish.
+    // The target is built from the previous target, not the half-moved camera, and a move still
+    // running is stopped, so the camera ends on the room grid.
+    StopAllCoroutines();
     StartCoroutine(SmoothCameraMove());
 }
 

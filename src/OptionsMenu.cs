@@ -22,7 +22,7 @@ public class OptionsMenu : MonoBehaviour
             // Postavi sve ostale ekrane na nevidljive
             for (int i = 0; i < Display.displays.Length; i++)
             {
-                if (Display.displays[i].active)
+                if (i != screenIndex && Display.displays[i].active)
                 {
                     Display.displays[i].SetRenderingResolution(0, 0);
                 }
@@ -30,6 +30,8 @@ public class OptionsMenu : MonoBehaviour
 
             // Aktiviraj odabrani ekran
             Display.displays[screenIndex].Activate();
+            // Activate alone does not undo an earlier zero rendering resolution of this display.
+            Display.displays[screenIndex].SetRenderingResolution(Display.displays[screenIndex].systemWidth, Display.displays[screenIndex].systemHeight);
             // Saved so Menu.Start activates the same display at next launch.
             PlayerPrefs.SetInt("ScreenIndex", screenIndex);
         }

@@ -74,7 +74,7 @@ public class PlayerMovement : MonoBehaviour
 
         if (other.CompareTag("HearthX5"))
         {
-            playerHealth.Heal(3);
+            playerHealth.Heal(5);
             other.gameObject.SetActive(false);
             FindObjectOfType<SFXManager>().PlayHearthPickup();
             FindObjectOfType<ScoreLogic>().IncreaseScore(1);

@@ -12,6 +12,7 @@ public class UtilityBehaviors : MonoBehaviour
         // Restart goes through Death so saved progress is reset as on a real death.
         if (Input.GetKeyDown("r"))
         {
+            ResumeGame();
             if (playerHealth != null)
             {
                 playerHealth.Death();
@@ -24,6 +25,7 @@ public class UtilityBehaviors : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
+            ResumeGame();
             // Persistent audio objects are destroyed when leaving scene 2 so the menu does not
             // keep them.
             if (SceneManager.GetActiveScene().buildIndex == 2)

@@ -59,6 +59,8 @@ public class JobTests
         Play.Click(() => Object.FindObjectOfType<OptionsMenu>().SetScreenTwo());
         Assert.True(Display.displays[1].active);
         Assert.Equal(1, PlayerPrefs.GetInt("ScreenIndex"));
+        Play.Click(() => Object.FindObjectOfType<OptionsMenu>().SetScreenOne());
+        Assert.Equal(new[] { Screen.width, 0 }, Display.displays.Select(d => d.renderingWidth));
     }
 
     [Fact]
@@ -142,7 +144,7 @@ public class JobTests
         {
             Play.Touch(Play.Place(pickup));
         }
-        Assert.Equal("Health: 17", Play.Text("Health"));
+        Assert.Equal("Health: 19", Play.Text("Health"));
         Assert.Equal(10f, PlayerPrefs.GetFloat("MoveSpeed"));
         Assert.True(Object.FindObjectOfType<Image>().enabled);
         Assert.True(Play.Sound("keyPickup").isPlaying);
@@ -172,6 +174,12 @@ public class JobTests
         Host.Step();
         Assert.NotEqual("00:00", Play.Text("StopWatch"));
         Assert.Equal(inside + side * 3, (Vector2)Play.Player.transform.position);
+        Host.Step(30);
+        Assert.Equal((Vector2)(side * new Vector2(15, 9)), (Vector2)Camera.main.transform.position);
+
+        Play.Player.transform.position = inside + side * 1.5f;
+        Host.Step(5);
+        Play.Player.transform.position = inside;
         Host.Step(30);
         Assert.Equal((Vector2)(side * new Vector2(15, 9)), (Vector2)Camera.main.transform.position);
     }
@@ -260,11 +268,15 @@ public class JobTests
         Assert.Equal(1f, Time.timeScale);
 
         PlayerPrefs.SetInt("Floor", 4);
+        Play.Key("p");
         Play.Key("r");
         Assert.Equal("Floor: 1", Play.Text("Floor"));
+        Assert.Equal(1f, Time.timeScale);
 
+        Play.Key("p");
         Play.Key("escape");
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, Time.timeScale);
         Assert.Null(Object.FindObjectOfType<SFXManager>());
         Assert.Equal("Music", Object.FindObjectOfType<AudioManager>().gameObject.name);
     }

@@ -105,9 +105,16 @@ namespace UnityEngine
 
         public void Activate() => active = true;
 
+        public int systemWidth => Screen.width;
+        public int systemHeight => Screen.height;
+        public int renderingWidth { get; private set; } = Screen.width;
+
+        /// <summary>
+        /// The stand-in renders nothing; it keeps the width asked for.
+        /// </summary>
         public void SetRenderingResolution(int w, int h)
         {
-            // The stand-in renders nothing.
+            renderingWidth = w;
         }
     }
 

@@ -197,6 +197,8 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) => routine.done = true;
 
+        public void StopAllCoroutines() => Host.coroutines.Where(c => c.owner == this).ToList().ForEach(StopCoroutine);
+
         public static void print(object message) => Debug.Log(message);
 
         /// <summary>
@@ -224,7 +226,7 @@ namespace UnityEngine
     /// </summary>
     public class Coroutine
     {
-        readonly MonoBehaviour owner;
+        internal readonly MonoBehaviour owner;
         readonly IEnumerator routine;
         internal bool done;
         int frame;
