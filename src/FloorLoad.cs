@@ -6,7 +6,6 @@ using UnityEngine.UI;
 /// </summary>
 public class FloorLoad : MonoBehaviour
 {
-    private int currentFloor;
     public Text floorText;
 
     void Start()
@@ -16,7 +15,6 @@ public class FloorLoad : MonoBehaviour
 
     void UpdateFloorUI()
     {
-        // This local hides the field of the same name, which stays unset.
         int currentFloor = PlayerPrefs.GetInt("Floor", 1);
         floorText.text = "Floor: " + currentFloor;
     }

@@ -354,7 +354,7 @@ void DrawMap()
         if (room.type == 2) // Soba je izlazna
         {
             // Instanciranje stepenica unutar sobe
-            Instantiate(stairsPrefab, drawPos + new Vector2(0f, 0f), Quaternion.identity);
+            Instantiate(stairsPrefab, drawPos, Quaternion.identity);
         }
     }
 }
@@ -452,7 +452,6 @@ void DrawMap()
                 {
                     continue;
                 }
-                Vector2 gridPosition = new Vector2(x, y);
                 if (y - 1 < 0) //Check below
                 {
                     rooms[x, y].doorBot = false;
