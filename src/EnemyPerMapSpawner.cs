@@ -68,8 +68,8 @@ public class EnemyPerMapSpawner : MonoBehaviour
         // (15,-18).
         Vector2 roomPos = roomsToSpawnIn[randomRoomIndex].gridPos * new Vector2(15f, 9f); // Pretpostavlja se da je velicina prefaba jednaka 15x9
 
-        Vector2 spawnPosition = new Vector2(Random.Range(-3f, 3f), Random.Range(-2f, 2f));
-        Vector2 spawnPos = roomPos + spawnPosition;
+        Vector2 spawnOffset = new Vector2(Random.Range(-3f, 3f), Random.Range(-2f, 2f));
+        Vector2 spawnPos = roomPos + spawnOffset;
 
         // With probability 1 every attempt spawns; lower values make the total a random count up
         // to the target.

@@ -54,8 +54,8 @@ public class EnemySpawner : MonoBehaviour
         for (int i = 0; i < enemiesPerRoom; i++)
         {
             // Offsets within ±3 by ±2 keep spawns near the room centre.
-            Vector2 spawnPosition = new Vector2(Random.Range(-3f, 3f), Random.Range(-2f, 2f));
-            Vector2 spawnPos = roomPos + spawnPosition;
+            Vector2 spawnOffset = new Vector2(Random.Range(-3f, 3f), Random.Range(-2f, 2f));
+            Vector2 spawnPos = roomPos + spawnOffset;
             Instantiate(enemyPrefab, spawnPos, Quaternion.identity);
         }
     }

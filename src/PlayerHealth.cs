@@ -72,9 +72,9 @@ public class PlayerHealth : MonoBehaviour
 
             // The display shows whole seconds and hundredths under a minutes-style format, e.g.
             // 2.47 remaining gives "02:47".
-            int minutes = Mathf.FloorToInt(remainingInvulnerabilityTime);
-            int seconds = Mathf.FloorToInt((remainingInvulnerabilityTime - minutes) * 100);
-            stopWatchText.text = string.Format("{0:D2}:{1:D2}", minutes, seconds);
+            int wholeSeconds = Mathf.FloorToInt(remainingInvulnerabilityTime);
+            int hundredths = Mathf.FloorToInt((remainingInvulnerabilityTime - wholeSeconds) * 100);
+            stopWatchText.text = string.Format("{0:D2}:{1:D2}", wholeSeconds, hundredths);
             yield return null;
         }
 
